@@ -69,6 +69,19 @@ namespace NationalInstruments.DAQmx.Common.Tests
 			Assert.DoesNotContain(Marker, code);
 		}
 
+		[Fact]
+		public void AnUnmarkedIfKeepsItsPlaceAmongTheStatements()
+		{
+			TestDriver.OpenProject("Task.csproj");
+			CodeConditionStatement unmarked = new CodeConditionStatement(new CodeSnippetExpression("ready"),
+				new CodeExpressionStatement(new CodeSnippetExpression("b")));
+
+			string code = Generate(ProjectType.CSharp, Unit(new CodeExpressionStatement(new CodeSnippetExpression("a")), unmarked,
+				new CodeExpressionStatement(new CodeSnippetExpression("c"))));
+
+			Assert.Equal("a;if(ready){b;}c;", MethodBody(code));
+		}
+
 		private static string Generate(ProjectType type, CodeCompileUnit unit)
 		{
 			return new DAQmxSourceCodeGenerator(type, new CodeGeneratorOptions()).GenerateCode(unit, "VoltageTask");

@@ -184,7 +184,9 @@ namespace NationalInstruments.DAQmx.Common
 										}
 									}
 								}
-								else
+								// Every statement that no check replaced, an unmarked if statement too, is
+								// added back in its place.
+								if (!statementsToRemove.Contains(methodStatement))
 								{
 									statementsToRemove.Add(methodStatement);
 									statementsToAdd.Add(methodStatement);
