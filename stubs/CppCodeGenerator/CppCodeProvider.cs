@@ -104,9 +104,10 @@ namespace NationalInstruments.RecipeProcessor
 				output.Write((index == 0 ? "" : ", ") + TypeName(method.Parameters[index].Type) + " " + method.Parameters[index].Name);
 			}
 			output.Write(")");
-			if (constructor != null && UserDataHelper.GetBaseClassName(constructor) != null)
+			string baseClassName = constructor == null ? null : UserDataHelper.GetBaseClassName(constructor);
+			if (baseClassName != null)
 			{
-				output.Write(" : " + UserDataHelper.GetBaseClassName(constructor) + "(" + Expressions(constructor.BaseConstructorArgs) + ")");
+				output.Write(" : " + baseClassName + "(" + Expressions(constructor.BaseConstructorArgs) + ")");
 			}
 			output.WriteLine();
 			WriteBlock(method.Statements, output);
