@@ -79,7 +79,7 @@ namespace NationalInstruments.DAQmx.Common.Tests
 			NewDAQmxTaskStepWindow newItem = Show(new NewDAQmxTaskStepWindow(GlobalTasks));
 			Assert.True(Find<RadioButton>(newItem, "_projectRadioButton").Checked);
 			Assert.True(newItem.FinishButton.Enabled);
-			Assert.True(newItem.BackButton.Enabled);
+			Assert.False(newItem.BackButton.Enabled);
 			newItem.FinishButton.PerformClick();
 
 			NewDAQmxTaskStepWindow copy = Show(new NewDAQmxTaskStepWindow(GlobalTasks));

@@ -54,9 +54,8 @@ namespace NationalInstruments.DAQmx.Common
             _projectRadioButton.Checked = true;
             _noItemsLabel.Visible = false;
             FinishButton.Enabled = true;
-            // The constructors disable Back, but it is enabled again here once the page has
-            // loaded.
-            BackButton.Enabled = true;
+            // This is the first step, so Back stays disabled as the constructors left it.
+            BackButton.Enabled = false;
             SyncUIState();
         }
 
