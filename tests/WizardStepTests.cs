@@ -87,10 +87,19 @@ namespace NationalInstruments.DAQmx.Common.Tests
 			Find<ComboBox>(copy, "_globalDAQmxTaskListComboBox").SelectedItem = "Voltage";
 			copy.FinishButton.PerformClick();
 
+			// Next saves a global copy; Back returns to the step, where New Item is then chosen.
+			NewDAQmxTaskStepWindow changed = Show(new NewDAQmxTaskStepWindow(GlobalTasks));
+			Click(Find<Label>(changed, "_globalTaskLabel"));
+			changed.SaveWizardSettings();
+			Click(Find<Label>(changed, "_itemLabel"));
+			changed.FinishButton.PerformClick();
+
 			Assert.Equal(SelectDAQmxItemStepWindow.TaskType.Project, newItem.WizardSettings[SelectDAQmxItemStepWindow.TaskTypeSetting]);
 			Assert.False(newItem.WizardSettings.Contains(SelectDAQmxItemStepWindow.SelectedItemSetting));
 			Assert.Equal(SelectDAQmxItemStepWindow.TaskType.Global, copy.WizardSettings[SelectDAQmxItemStepWindow.TaskTypeSetting]);
 			Assert.Equal("Voltage", copy.WizardSettings[SelectDAQmxItemStepWindow.SelectedItemSetting]);
+			Assert.Equal(SelectDAQmxItemStepWindow.TaskType.Project, changed.WizardSettings[SelectDAQmxItemStepWindow.TaskTypeSetting]);
+			Assert.False(changed.WizardSettings.Contains(SelectDAQmxItemStepWindow.SelectedItemSetting));
 		}
 
 		[Theory]

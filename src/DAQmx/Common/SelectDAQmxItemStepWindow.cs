@@ -165,17 +165,24 @@ namespace NationalInstruments.DAQmx.Common
         /// </summary>
         public override void SaveWizardSettings()
         {
-            // If the checked option has no selection, nothing is saved and the earlier settings
-            // stay.
+            // A global option with no selection saves nothing. The project option always saves the
+            // Project type, and no item when its list has no selection, as for a new task.
             if (_globalRadioButton.Checked && _globalDAQmxTaskListComboBox.SelectedIndex >= 0)
             {
                 UpdateWizardSetting(SelectedItemSetting, _globalDAQmxTaskListComboBox.Items[_globalDAQmxTaskListComboBox.SelectedIndex].ToString());
                 UpdateWizardSetting(TaskTypeSetting, TaskType.Global);
                 return;
             }
-            if (_projectRadioButton.Checked && _classListComboBox.SelectedIndex >= 0)
+            if (_projectRadioButton.Checked)
             {           
-                UpdateWizardSetting(SelectedItemSetting, _classListComboBox.Items[_classListComboBox.SelectedIndex].ToString());
+                if (_classListComboBox.SelectedIndex >= 0)
+                {
+                    UpdateWizardSetting(SelectedItemSetting, _classListComboBox.Items[_classListComboBox.SelectedIndex].ToString());
+                }
+                else
+                {
+                    WizardSettings.Remove(SelectedItemSetting);
+                }
                 UpdateWizardSetting(TaskTypeSetting, TaskType.Project);
             }
         }
