@@ -46,13 +46,13 @@ namespace NationalInstruments.DAQmx.Common
 
 		private bool CompareOperands(CodeBinaryOperatorExpression binaryOperatorExpression)
 		{
-			bool leftFailed = false;
-			bool rightFailed = false;
+			bool leftNested = false;
+			bool rightNested = false;
 
 			// A nested operand that fails makes the whole comparison fail at once.
 			if(binaryOperatorExpression.Left is CodeBinaryOperatorExpression)
 			{
-				leftFailed = true;
+				leftNested = true;
 				if(!CompareOperands(binaryOperatorExpression.Left as CodeBinaryOperatorExpression))
 				{
 					return false;
@@ -60,7 +60,7 @@ namespace NationalInstruments.DAQmx.Common
 			}
 			if(binaryOperatorExpression.Right is CodeBinaryOperatorExpression)
 			{
-				rightFailed = true;
+				rightNested = true;
 				if(!CompareOperands(binaryOperatorExpression.Right as CodeBinaryOperatorExpression))
 				{
 					return false;
@@ -68,7 +68,7 @@ namespace NationalInstruments.DAQmx.Common
 			}
 			// When both operands are nested comparisons that each hold, the whole expression
 			// counts as holding without comparing the two sides' text.
-			if(leftFailed && rightFailed)
+			if(leftNested && rightNested)
 			{
 				return true;
 			}
