@@ -5,7 +5,7 @@ using System;
 namespace NationalInstruments.DAQmx.Common
 {
 	/// <summary>
-	/// Generic utility class for DAQmx features dealing with .NET (C#, VB, or I++)
+	/// Generic utility class for DAQmx features dealing with .NET (C#, VB, or C++)
 	/// </summary>
 	public class DAQmxUtils
 	{
