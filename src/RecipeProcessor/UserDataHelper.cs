@@ -180,12 +180,10 @@ namespace NationalInstruments.RecipeProcessor
 		///<param name="e">CodeExpression e.</param>
 		public static int GetPointerDereferenceInfo(CodeExpression e)
 		{
-			object indirectionUserData;
-			indirectionUserData = null;
 			int indirections = 0;
 			if (e.UserData.Contains(KUserDataDerefPtrKey))
 			{
-				indirectionUserData = e.UserData[KUserDataDerefPtrKey];
+				object indirectionUserData = e.UserData[KUserDataDerefPtrKey];
 				if (indirectionUserData is int)            
 				{
 					int levels = (int)indirectionUserData;
@@ -297,14 +295,12 @@ namespace NationalInstruments.RecipeProcessor
 		///<returns>size of second dimension</returns>
 		public static string GetArraySecondDimensionSize(CodeTypeReference e)
 		{
-			object numElementsUserData;
-			numElementsUserData = null;
 			string numElements = null;
 			// This needs rank 2 or more. For a one-dimensional array, a stored second size is
 			// ignored and null is returned.
 			if ((e.ArrayRank > 1) && e.UserData.Contains(KUserDataDim2SizeKey))
 			{
-				numElementsUserData = e.UserData[KUserDataDim2SizeKey];
+				object numElementsUserData = e.UserData[KUserDataDim2SizeKey];
 				if (numElementsUserData is string)
 				{
 					numElements = (string)numElementsUserData;
@@ -335,8 +331,7 @@ namespace NationalInstruments.RecipeProcessor
 		public static bool GetTypeIsEnum(CodeTypeReference e)
 		{
 			// Any value under the key counts as an enum mark, including false or null.
-			bool typeIsEnum = (e.UserData.Contains(KUserDataEnumTypeKey));
-			return typeIsEnum;
+			return e.UserData.Contains(KUserDataEnumTypeKey);
 		}
 
 		///<summary>Sets an indicator that the CodeTypeReference is disposable.</summary>
@@ -358,8 +353,7 @@ namespace NationalInstruments.RecipeProcessor
 		public static bool GetTypeIsDisposable(CodeTypeReference e)
 		{
 			// Only the presence of the key matters, not its value.
-			bool typeIsDisposable = (e.UserData.Contains(KUserDataDisposableTypeKey));
-			return typeIsDisposable;
+			return e.UserData.Contains(KUserDataDisposableTypeKey);
 		}
 
         /// <summary>
